@@ -1,10 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using System.IO;
-using System.ServiceProcess;
-using System.Threading;
-using System.IO.Compression;
 
 namespace DLNA_Server
 {
