@@ -13,7 +13,7 @@ namespace DLNA_Server
         /// Read once at construction; Load re-reads the setting only to test for the literal
         /// "null", which disables the sound.
         /// </summary>
-        string sound = (string)Properties.Settings.Default["NotificationSound"];
+        string sound = Properties.Settings.Default.NotificationSound;
         private System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         /// <summary>
         /// Seconds left before an automatic restart; the button label starts at "Restart (30s)" to
@@ -144,7 +144,7 @@ namespace DLNA_Server
 
         private void AskServerRestart_Load(object sender, EventArgs e)
         {
-            if ((string)Properties.Settings.Default["NotificationSound"] != "null")
+            if (Properties.Settings.Default.NotificationSound != "null")
             {
                 PlaySound(sound);
             }

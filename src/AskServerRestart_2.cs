@@ -12,7 +12,7 @@ namespace DLNA_Server
         MainWindow main;
         System.Media.SoundPlayer player;
         bool isPlaying;
-        string sound = (string)Properties.Settings.Default["NotificationSound"];
+        string sound = Properties.Settings.Default.NotificationSound;
         private System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         /// <summary>
         /// Seconds left before an automatic restart; matches the initial "Restart (30s)" label.
@@ -100,7 +100,7 @@ namespace DLNA_Server
         {
             Icon = Properties.Resources.icon;
 
-            if ((string)Properties.Settings.Default["NotificationSound"] != "null")
+            if (Properties.Settings.Default.NotificationSound != "null")
             {
                 PlaySound(sound);
             }
